@@ -35,6 +35,7 @@ namespace Bridelio.Controls.Tests
             Assert.True(box.IsValid);
 
             box.Text = "123";
+            box.Select(3, 0);
             Type(box, "a");
             Assert.Equal("123", box.Text);
             Type(box, "4");
