@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
+using System.Globalization;
 
 namespace Bridelio.Controls
 {
@@ -16,7 +17,7 @@ namespace Bridelio.Controls
         protected string _patternIntegerNonNegPartial = @"^[0-9]*$";
 
         protected string _patternNaturalFull = @"^[1-9]+[0-9]*$";
-        protected string _patternNaturalPartial = @"^[1-9]+[0-9]*$";
+        protected string _patternNaturalPartial = @"^([1-9]+[0-9]*)?$";
 
         /// <summary>
         /// The full pattern needs at least one digit after an optional point, so ".5" and "-3" pass
@@ -103,12 +104,13 @@ namespace Bridelio.Controls
                     throw new InvalidOperationException(msg);
                 }
 
-                double d = Convert.ToDouble(this.Text);
+                double d = Convert.ToDouble(this.Text, CultureInfo.InvariantCulture);
                 return d;
             }
             set 
             {
-                String s = value.ToString();
+                // Fixed point with a '.', never an exponent; 338 places reach the 15th digit of double.Epsilon.
+                String s = value.ToString("0." + new String('#', 338), CultureInfo.InvariantCulture);
 
                 // Checked against the full pattern, so the number's string form must be complete
                 // input for the current type.

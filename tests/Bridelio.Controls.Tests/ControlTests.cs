@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Bridelio.Controls;
 using Xunit;
 using NumericalTypes = Bridelio.Controls.NumericalTextBox.NumericalTypes;
@@ -61,6 +62,8 @@ namespace Bridelio.Controls.Tests
             box.Text = full;
             Assert.Equal(full, box.Text);
             Assert.True(box.IsValid);
+            box.Text = "";
+            Assert.Equal("", box.Text);
         }
 
         [Fact]
@@ -94,6 +97,21 @@ namespace Bridelio.Controls.Tests
             box.NumberType = NumericalTypes.Integer;
             Assert.Throws<ArgumentException>(() => box.Value = 2.5);
             Assert.Equal("3", box.Text);
+
+            // Text always uses a point and no exponent, whatever the culture.
+            box.NumberType = NumericalTypes.FloatingPoint;
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                box.Text = "-1.5";
+                Assert.Equal(-1.5, box.Value);
+                box.Value = 0.00001;
+                Assert.Equal("0.00001", box.Text);
+                box.Value = 1e20;
+                Assert.Equal("100000000000000000000", box.Text);
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
 
         [Fact]
