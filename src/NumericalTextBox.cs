@@ -95,17 +95,13 @@ namespace Bridelio.Controls
         {
             get 
             {
-                String msg;
-
                 // Conversion is only attempted on text that has passed validation.
                 if( !this.IsValid )
                 {
-                    msg="The Value property is not accessible when the contents are invalid.";
-                    throw new InvalidOperationException(msg);
+                    throw new InvalidOperationException("The Value property is not accessible when the contents are invalid.");
                 }
 
-                double d = Convert.ToDouble(this.Text, CultureInfo.InvariantCulture);
-                return d;
+                return Convert.ToDouble(this.Text, CultureInfo.InvariantCulture);
             }
             set 
             {
@@ -116,8 +112,7 @@ namespace Bridelio.Controls
                 // input for the current type.
                 if( !ValidateString(s,true) )
                 {
-                    String msg = "The value specified is invalid based on the current number type.";
-                    throw new ArgumentException(msg,"Value");
+                    throw new ArgumentException("The value specified is invalid based on the current number type.","Value");
                 }
 
                 this.Text = s;
